@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RateTable
+{
+    [SerializeField]
+    public string name;
+
+    [Range(0f, 100f)]
+    [SerializeField]
+    public float rate;
+}
