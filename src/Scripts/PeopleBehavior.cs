@@ -223,8 +223,8 @@ public class PeopleBehavior : MonoBehaviour
                 {
                     CurrentCelebrities.Add(person);
 
-                    Instantiate(person, spawner[(int)position].transform);
                     person.id = randomId;
+                    person = Instantiate(person, spawner[(int)position].transform);
                     person.transform.position = spawner[(int)position].transform.position;
                     person.direction = direction;
                     person.speed = Random.Range(0.9f, 3f);
