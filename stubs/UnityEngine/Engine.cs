@@ -149,7 +149,7 @@ public static class Engine
     {
         Time.deltaTime = deltaTime;
         time += deltaTime;
-        List<MonoBehaviour> behaviours = Active().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        MonoBehaviour[] behaviours = Object.FindObjectsOfType<MonoBehaviour>();
         foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started))
         {
             behaviour.started = true;
