@@ -120,6 +120,10 @@ public class Person : MonoBehaviour
         if (!PeopleBehavior.aPersonIsSelected)
         {
             yield return new WaitForSeconds(Random.Range(2.2f, 3f));
+            if (PeopleBehavior.aPersonIsSelected)
+            {
+                yield break;
+            }
             isWalking = false;
             isSelected = true;
             PeopleBehavior.aPersonIsSelected = true;

@@ -203,6 +203,7 @@ public class JobTests : IDisposable
     public void SecondClickWhileAPersonIsSelectedDoesNothing()
     {
         Click(p => !IsCelebrity(p));
+        Click(p => !IsCelebrity(p));
         Assert.True(Until(() => GameManager.currentScore != 0, 3));
         game.Do("click 2");
         game.Do("wait 3.5");
