@@ -241,8 +241,7 @@ public class PeopleBehavior : MonoBehaviour
     int RandomWeightedInt<T>(List<T> list) where T : RateTable
     {
         float sumRate = 0f;
-        int x;
-        for (x = 0; x < list.Count; x++)
+        for (int x = 0; x < list.Count; x++)
             sumRate += list[x].rate;
         float randomDecimal = Random.Range(0, sumRate);
         for (int y = 0; y < list.Count; y++)
